@@ -211,6 +211,7 @@ namespace ZalteTra
 			XmlNodeList lst = cfgFile.DocumentElement.SelectNodes("/zaltetra/categories/category[@name=" + xpathLiteral(category.name) + "]/wallpaper");
 
 			_listBox.Items.Clear();
+			_notifyMenu.MenuItems.Clear();
 			// Sorting is switched off while items are added and switched back on after each one,
 			// so the list ends up sorted.
 			_listBox.Sorted = false;
@@ -262,6 +263,7 @@ namespace ZalteTra
 					wallpaper.name = wallpaper.name + " (" + wallpaper.width + "x" + wallpaper.height + ")";
 
 					_listBox.Items.Add(wallpaper);
+					_notifyMenu.MenuItems.Add(wallpaper.filename, new EventHandler(notifyMenu_WallpaperClick));
 				}
 				_listBox.Sorted = true;
 			}
