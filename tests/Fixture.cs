@@ -24,6 +24,16 @@ static class Fixture
 		return wallpaper;
 	}
 
+	/// <summary>Categories Sea and Forest, with a.png and b.png in Forest, the second.</summary>
+	public static Wallpaper SeaAndForest()
+	{
+		Wallpaper wallpaper = Fresh("Sea", "Forest");
+		ComboBox categories = Categories(wallpaper, 1);
+		wallpaper.addWallpaper(categories, Picture("a.png", 4, 4, Color.Red));
+		wallpaper.addWallpaper(categories, Picture("b.png", 4, 4, Color.Blue));
+		return wallpaper;
+	}
+
 	/// <summary>A picture file of one colour.</summary>
 	public static string Picture(string name, int width, int height, Color color)
 	{

@@ -13,10 +13,7 @@ public class MainFormTests
 	[Fact]
 	public void TheWindowShowsTheStoredSettingsAndSavesThemWhenClosed()
 	{
-		Wallpaper wallpaper = Fixture.Fresh("Sea", "Forest");
-		ComboBox categories = Fixture.Categories(wallpaper, 1);
-		wallpaper.addWallpaper(categories, Fixture.Picture("a.png", 4, 4, Color.Red));
-		wallpaper.addWallpaper(categories, Fixture.Picture("b.png", 4, 4, Color.Blue));
+		Wallpaper wallpaper = Fixture.SeaAndForest();
 		wallpaper.saveCfg("", "", "da", 1, 1, 0, 30, false, true, false, false, false, false, false, 40);
 
 		MainForm form = new MainForm();

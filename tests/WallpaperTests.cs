@@ -97,10 +97,7 @@ public class WallpaperTests
 	[Fact]
 	public void SavedSettingsLoadIntoTheControls()
 	{
-		Wallpaper wallpaper = Fixture.Fresh("Sea", "Forest");
-		ComboBox categories = Fixture.Categories(wallpaper, 1);
-		wallpaper.addWallpaper(categories, Fixture.Picture("a.png", 4, 4, Color.Red));
-		wallpaper.addWallpaper(categories, Fixture.Picture("b.png", 4, 4, Color.Blue));
+		Wallpaper wallpaper = Fixture.SeaAndForest();
 		wallpaper.saveCfg("Ann", "nokey", "en", 1, 1, 1, 45, true, true, true, false, false, true, true, 70);
 
 		Settings settings = new Settings(new Wallpaper());
