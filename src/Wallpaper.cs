@@ -72,7 +72,7 @@ namespace ZalteTra
 		/// </summary>
 		public void changeWallpaper(ListBox _listBox, ComboBox _comboBox, ComboBox _comboBoxWallpaperStyle)
 		{
-			if (_listBox.Items.Count > 0)
+			if (_listBox.SelectedIndex >= 0)
 			{
 				// First save bitmap to zaltetra.bmp
 				PictureBox p = new PictureBox();
@@ -86,6 +86,7 @@ namespace ZalteTra
 				{
 					p.Image = Image.FromFile(w.filename);
 					p.Image.Save(Application.StartupPath + "\\zaltetra.bmp", ImageFormat.Bmp);
+					p.Image.Dispose();
 				}
 
 				RegistryKey rkDesk;
@@ -95,6 +96,7 @@ namespace ZalteTra
 					// para_wallpaperStyle = 0: Tiled
 					rkDesk = Registry.CurrentUser.OpenSubKey("Control Panel\\desktop", true); 
 					rkDesk.SetValue("TileWallpaper", "1");
+					rkDesk.Close();
 					rkDesk = Registry.CurrentUser.OpenSubKey("Control Panel\\desktop", true);
 					rkDesk.SetValue("WallpaperStyle", "0");
 				}
@@ -102,6 +104,7 @@ namespace ZalteTra
 				{
 					rkDesk = Registry.CurrentUser.OpenSubKey("Control Panel\\desktop", true); 
 					rkDesk.SetValue("TileWallpaper", "0");
+					rkDesk.Close();
 					// Index 0 and no selection (-1) both write WallpaperStyle=1. Any other index
 					// writes 2.
 					if (_comboBoxWallpaperStyle.SelectedIndex == 0 || _comboBoxWallpaperStyle.SelectedIndex == -1)
@@ -117,6 +120,7 @@ namespace ZalteTra
 						rkDesk.SetValue("WallpaperStyle", "2");
 					}
 				}
+				rkDesk.Close();
 
 				// The wallpaper is set to "(None)" first and then to the BMP path. The path never
 				// changes between calls, so the first call forces the desktop to take the new
@@ -139,6 +143,7 @@ namespace ZalteTra
 			{
 				p.Image = Image.FromFile(_filename);
 				p.Image.Save(Application.StartupPath + "\\zaltetra.bmp", ImageFormat.Bmp);
+				p.Image.Dispose();
 			}
 
 			RegistryKey rkDesk;
@@ -147,6 +152,7 @@ namespace ZalteTra
 				// para_wallpaperStyle = 0: Tiled
 				rkDesk = Registry.CurrentUser.OpenSubKey("Control Panel\\desktop", true); 
 				rkDesk.SetValue("TileWallpaper", "1");
+				rkDesk.Close();
 				rkDesk = Registry.CurrentUser.OpenSubKey("Control Panel\\desktop", true);
 				rkDesk.SetValue("WallpaperStyle", "0");
 			}
@@ -154,6 +160,7 @@ namespace ZalteTra
 			{
 				rkDesk = Registry.CurrentUser.OpenSubKey("Control Panel\\desktop", true); 
 				rkDesk.SetValue("TileWallpaper", "0");
+				rkDesk.Close();
 				if (_comboBoxWallpaperStyle.SelectedIndex == 0 || _comboBoxWallpaperStyle.SelectedIndex == -1)
 				{
 					// para_wallpaperStyle = 1: Centered
@@ -167,6 +174,7 @@ namespace ZalteTra
 					rkDesk.SetValue("WallpaperStyle", "2");
 				}
 			}
+			rkDesk.Close();
 
 			// This uses the same "(None)" step as the list box overload.
 			SystemParametersInfo(SPI_SETDESKWALLPAPER, 0, "(None)", SPIF_UPDATEINIFILE | SPIF_SENDWININICHANGE);
@@ -243,6 +251,7 @@ namespace ZalteTra
 						p.Image = Image.FromFile(wallpaper.filename);
 						wallpaper.width = p.Image.Width.ToString();
 						wallpaper.height = p.Image.Height.ToString();
+						p.Image.Dispose();
 						p.Dispose();
 
 						XmlAttribute newAttrib;
@@ -279,6 +288,7 @@ namespace ZalteTra
 			{
 				p.Image = Image.FromFile(((System.Windows.Forms.MenuItem)sender).Text);
 				p.Image.Save(Application.StartupPath + "\\zaltetra.bmp", ImageFormat.Bmp);
+				p.Image.Dispose();
 			}
 
 			SystemParametersInfo(SPI_SETDESKWALLPAPER, 0, "(None)", SPIF_UPDATEINIFILE | SPIF_SENDWININICHANGE);
@@ -332,6 +342,7 @@ namespace ZalteTra
 				attribute = cfgFile.CreateAttribute("height");
 				attribute.Value = p.Image.Height.ToString();
 				childNode.Attributes.Append(attribute);
+				p.Image.Dispose();
 				p.Dispose();
 
 

@@ -14,6 +14,8 @@ public class DesktopTests
 		ComboBox categories = Fixture.Categories(wallpaper, 0);
 		wallpaper.addWallpaper(categories, Fixture.Picture("red.png", 7, 5, Color.Red));
 		ListBox list = Fixture.List(wallpaper, categories);
+		// With nothing selected, nothing is set.
+		wallpaper.changeWallpaper(list, categories, Fixture.Styles(0));
 		list.SelectedIndex = 0;
 		string[] expected = { "0/1", "1/0", "0/2" };
 
