@@ -140,8 +140,7 @@ namespace ZalteTra
 
 		private void setWallpaper()
 		{
-			if (listBoxWallpapers.SelectedIndex >= 0)
-				wallpaper.changeWallpaper(listBoxWallpapers, comboBoxCategories, comboBoxWallpaperStyle);
+			wallpaper.changeWallpaper(listBoxWallpapers, comboBoxCategories, comboBoxWallpaperStyle);
 		}
 
 		/// <summary>
