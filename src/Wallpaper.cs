@@ -593,9 +593,7 @@ namespace ZalteTra
 			// The configuration element must have a language attribute.
 			XmlNode node = cfgFile.DocumentElement.SelectSingleNode("/zaltetra/configuration");
 
-			string language = node.Attributes.GetNamedItem("language").Value;
-
-			return language;
+			return node.Attributes.GetNamedItem("language").Value;
 		}
 
 		/// <summary>
